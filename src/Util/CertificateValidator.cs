@@ -1,0 +1,103 @@
+using System;
+using System.Security.Cryptography.X509Certificates;
+using System.Net;
+
+namespace Telrevex.Util
+{
+	/// <summary>
+	/// Accepts a server certificate when any CN part of its subject ends with one of the names in
+	/// the static certificates list; certificateProblem is ignored.
+	/// </summary>
+	public class CertificateValidator:ICertificatePolicy
+	{
+
+        #region ICertificatePolicy Members
+
+        public static String[] certificates = null;
+		
+		public CertificateValidator()
+		{
+			
+		
+		}
+		public bool CheckValidationResult(ServicePoint srvPoint,X509Certificate certificate,
+			WebRequest request,int certificateProblem)
+		{
+			Console.WriteLine("\"--"+certificate.GetName() + "--\"");
+			// certificates must be set before a check runs; a null list throws here, outside the
+			// try.
+			for(int i= 0; i<certificates.Length; i++)
+				Console.WriteLine("\""+certificates[i]+"\"" );
+			
+			string certName=certificate.GetName();
+			string[] namesProps=certName.Split(',');
+			
+			bool result=false;
+			//In the case that a case is thrown
+			try
+			{
+				for (int i= 0; i< namesProps.Length; i++)
+				{
+					// Matches only after the comma split, so the first subject part, which has no
+					// leading space, is never tested.
+					if (namesProps[i].StartsWith(" CN"))
+					{
+						for (int j=0; j<certificates.Length;j++)
+						{
+							// Plain suffix match: "evil-ibm.com" also matches "ibm.com".
+							if (namesProps[i].EndsWith(certificates[j]))
+								result=true;
+							Console.WriteLine("\nValidation of {0} with {1} Result: {2}", namesProps[i], certificates[j], result);
+						}
+					}	
+				}
+				
+			}
+			catch
+			{	
+				Console.WriteLine("Exception in the CertificateValidator class");
+			}
+			return result;
+		
+		}
+		
+#endregion
+
+		/// <summary>
+		/// Order-insensitive check that certs holds the same number of names as certificates and
+		/// each of its names appears there.
+		/// </summary>
+		public static bool Equals(string[] certs)
+		{
+			if (certs == null && certificates == null)
+				return true;
+
+			if (certs == null || certificates == null)
+				if (certs != null || certificates != null)
+					return false;
+
+			if (certs.Length != certificates.Length)
+				return false;
+		
+			System.Collections.IList list = certificates;
+			foreach (String cert in certs)
+				if (!list.Contains(cert))
+					return false;
+
+			return true;
+			
+		}
+		public static void Main()
+		{
+			String[] testCerts= {"ibm.com", "evritra.com"};
+			Console.WriteLine(Equals(testCerts));
+			Console.WriteLine(Equals(null));
+			testCerts = new String[]{"ibm.com", "evritra.com"};
+			certificates = new String[]{"ibm.com", "evritra.com"};
+			Console.WriteLine(Equals(testCerts));
+			testCerts =new String[] {"ibm.com", "evritra.com", "cooldevice.com"};
+			Console.WriteLine(Equals(testCerts));
+			
+		}
+    }
+}

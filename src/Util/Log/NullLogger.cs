@@ -1,0 +1,22 @@
+using System;
+
+namespace Telrevex.Util.Log
+{
+	/// <summary>
+	/// Discards everything; IsLoggeable always returns false, so callers can skip building
+	/// messages.
+	/// </summary>
+	public class NullLogger:ILogger
+	{
+		public void Log(Level level, string msg)
+		{
+		}
+		public void Log(Level level, string msg, Exception inner)
+		{
+		}
+		public bool IsLoggeable(Level level)
+		{
+			return false;
+		}
+	}
+}
