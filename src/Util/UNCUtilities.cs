@@ -51,7 +51,8 @@ namespace Telrevex.Util
 			else if(rc == ERROR_MORE_DATA)
 			{
 				//Re-trieve with size of the string
-				lpBuffSize = rc;
+				lpBuffSize = maxPath;
+				sb.EnsureCapacity(lpBuffSize);
 
                 rc = WNetGetConnection(volumeLetter, sb, ref lpBuffSize);
 				return sb.ToString();

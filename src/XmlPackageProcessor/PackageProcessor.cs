@@ -279,7 +279,8 @@ namespace Telrevex.XmlPackageProcessor
 
 		public static bool ValidateDescriptor(string descriptorPath, string schemaPath)
 		{
-			System.Xml.XmlTextReader reader = new System.Xml.XmlTextReader(descriptorPath);
+			// Opened as a stream, so the reader needs no resolver to reach the file itself.
+			System.Xml.XmlTextReader reader = new System.Xml.XmlTextReader(System.IO.File.OpenRead(descriptorPath));
 			// Turns off external entity and DTD resolution while reading the descriptor.
 			reader.XmlResolver = null;
 			return XmlEngine.Validate(reader, schemaPath);

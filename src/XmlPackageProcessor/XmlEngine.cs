@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Xml;
+using System.Xml.Resolvers;
 using System.Xml.Schema;
 using System.Xml.Xsl;
 using System.Text;
@@ -291,9 +292,10 @@ namespace Telrevex.XmlPackageProcessor
                 xmlSchema.Add(null, xmlReader);
 
                 // The string is parsed as a complete document, with external resources switched
-                // off.
+                // off by a resolver that knows no documents; a null resolver would also make the
+                // validator skip the schemas added below.
                 validatingReader = new XmlValidatingReader(xml, XmlNodeType.Document, null);
-                validatingReader.XmlResolver = null;
+                validatingReader.XmlResolver = new XmlPreloadedResolver(XmlKnownDtds.None);
                 validatingReader.Schemas.Add(xmlSchema);
                 validatingReader.ValidationType = ValidationType.Schema;
                 validatingReader.ValidationEventHandler += new ValidationEventHandler(ValidationHandler);
@@ -346,7 +348,7 @@ namespace Telrevex.XmlPackageProcessor
                 // This wraps the caller's reader, and closing the validating reader also closes
                 // it.
                 validatingReader = new XmlValidatingReader(reader);
-                validatingReader.XmlResolver = null;
+                validatingReader.XmlResolver = new XmlPreloadedResolver(XmlKnownDtds.None);
                 validatingReader.Schemas.Add(xmlSchema);
                 validatingReader.ValidationType = ValidationType.Schema;
                 validatingReader.ValidationEventHandler += new ValidationEventHandler(ValidationHandler);

@@ -12,8 +12,8 @@ namespace Telrevex.XmlPackageProcessor
 		
 		private static PCDDescriptorVersionValue pcd;
 		
-		private static Util.Log.ILogger logger = new Util.Log.NullLogger();
-		public static Util.Log.ILogger Logger
+		private static Telrevex.Util.Log.ILogger logger = new Telrevex.Util.Log.NullLogger();
+		public static Telrevex.Util.Log.ILogger Logger
 		{
 			get{return XmlPackageWriter.logger;}
 			set
@@ -28,11 +28,11 @@ namespace Telrevex.XmlPackageProcessor
 		#region Serializers
 		public static void Write(PackageElement package, XmlTextWriter writer)
 		{
-			logger.Log(Util.Log.Level.Fine, "Saving XML Descriptor");
+			logger.Log(Telrevex.Util.Log.Level.Fine, "Saving XML Descriptor");
 			writer.WriteStartDocument();
 			writePackage(package, writer); // The package that is about to been serialized				
 			writer.WriteEndDocument();		
-			logger.Log(Util.Log.Level.Finer, "XML Descriptor saved");
+			logger.Log(Telrevex.Util.Log.Level.Finer, "XML Descriptor saved");
 		}
 		
 		public static void writePackage(PackageElement package, XmlTextWriter writer)
@@ -43,7 +43,7 @@ namespace Telrevex.XmlPackageProcessor
 			pcd = PCDDescriptorVersionValue.Instance;
 			if(package != null)
 			{
-				logger.Log(Util.Log.Level.Finer, "Writing Package element");
+				logger.Log(Telrevex.Util.Log.Level.Finer, "Writing Package element");
 				writer.WriteStartElement("Package");
 					writer.WriteAttributeString("name",package.Name);
 					writer.WriteAttributeString("id",package.Id);						
@@ -67,13 +67,13 @@ namespace Telrevex.XmlPackageProcessor
 					
 					writeExtractCommand(package.ExtractCommand, writer);
 					
-					// A DateTime's string form is never empty, so this condition is always true
-					// and the ReleaseDate is always written; the same holds for DiskSpaceNeeded
-					// below.
-					if(package.ReleaseDate.Date.ToString().Length > 0)
+					// 230X descriptors hold no ReleaseDate or DiskSpaceNeeded. Otherwise a DateTime's
+					// string form is never empty, so the ReleaseDate is always written; the same
+					// holds for DiskSpaceNeeded below.
+					if(package.ReleaseDate != null && package.ReleaseDate.Date.ToString().Length > 0)
 						writeReleaseDate(package.ReleaseDate, writer);
 					
-					if(package.DiskSpaceNeeded.Space.ToString().Length > 0)
+					if(package.DiskSpaceNeeded != null && package.DiskSpaceNeeded.Space.ToString().Length > 0)
 						writeDiskSpaceNeeded(package.DiskSpaceNeeded, writer);
 					
 					writeReboot(package.Reboot, writer);
@@ -100,7 +100,7 @@ namespace Telrevex.XmlPackageProcessor
 		{
 			if(title != null)
 			{
-				logger.Log(Util.Log.Level.Finer, "Writing Title element");
+				logger.Log(Telrevex.Util.Log.Level.Finer, "Writing Title element");
 				writer.WriteStartElement(title.ElementName);
 				writer.WriteAttributeString("default",title.Default.ToString());
 					foreach(DescElement desc in title.Descs)
@@ -118,7 +118,7 @@ namespace Telrevex.XmlPackageProcessor
 		{
 			if(summary != null)
 			{
-				logger.Log(Util.Log.Level.Finer, "Writing Summary element");
+				logger.Log(Telrevex.Util.Log.Level.Finer, "Writing Summary element");
 				writer.WriteStartElement(summary.ElementName);
 				writer.WriteAttributeString("default", summary.Default.ToString());
 					foreach(TextElement desc in summary.Descs)
@@ -148,7 +148,7 @@ namespace Telrevex.XmlPackageProcessor
 			
 			if(severity != null)
 			{
-				logger.Log(Util.Log.Level.Finer, "Writing Severity element");
+				logger.Log(Telrevex.Util.Log.Level.Finer, "Writing Severity element");
 				writer.WriteStartElement(severity.ElementName);
 				writer.WriteAttributeString("type", ((int)severity.Type).ToString());
 				writer.WriteEndElement();
@@ -164,7 +164,7 @@ namespace Telrevex.XmlPackageProcessor
 		{
 			if(so != null)
 			{
-				logger.Log(Util.Log.Level.Finer, "Writing SeverityOverride element");
+				logger.Log(Telrevex.Util.Log.Level.Finer, "Writing SeverityOverride element");
 				
 				// The redirection runs before the element is written, on every call; writing the
 				// same package twice on a 64-bit system redirects its paths again.
@@ -189,7 +189,7 @@ namespace Telrevex.XmlPackageProcessor
 		{
 			if(vendor != null)
 			{
-				logger.Log(Util.Log.Level.Finer, "Writing Vendor element");
+				logger.Log(Telrevex.Util.Log.Level.Finer, "Writing Vendor element");
 				writer.WriteStartElement(vendor.ElementName);
 				writer.WriteString(vendor.VendorValue);
 				writer.WriteEndElement();
@@ -205,7 +205,7 @@ namespace Telrevex.XmlPackageProcessor
 		{
 			if(ec != null)
 			{
-				logger.Log(Util.Log.Level.Finer, "Writing ExtractCommand element");
+				logger.Log(Telrevex.Util.Log.Level.Finer, "Writing ExtractCommand element");
 				writer.WriteStartElement(ec.ElementName);
 				writer.WriteString(ec.Command);
 				writer.WriteEndElement();
@@ -216,7 +216,7 @@ namespace Telrevex.XmlPackageProcessor
 		{
 			if(rd != null)
 			{
-				logger.Log(Util.Log.Level.Finer, "Writing ReleaseDate element");
+				logger.Log(Telrevex.Util.Log.Level.Finer, "Writing ReleaseDate element");
 				writer.WriteStartElement(rd.ElementName);
 				// Year is padded to four digits and month and day to two, e.g. 2009, 3, 7 gives
 				// "2009-03-07".
@@ -238,7 +238,7 @@ namespace Telrevex.XmlPackageProcessor
 		{
 			if(dsn != null)
 			{
-				logger.Log(Util.Log.Level.Finer, "Writing DiskSpaceNeeded element");
+				logger.Log(Telrevex.Util.Log.Level.Finer, "Writing DiskSpaceNeeded element");
 				writer.WriteStartElement(dsn.ElementName);
 				writer.WriteString(dsn.Space.ToString());
 				writer.WriteEndElement();
@@ -254,7 +254,7 @@ namespace Telrevex.XmlPackageProcessor
 		{
 			if(reboot != null)
 			{
-				logger.Log(Util.Log.Level.Finer, "Writing Reboot element");
+				logger.Log(Telrevex.Util.Log.Level.Finer, "Writing Reboot element");
 				writer.WriteStartElement(reboot.ElementName);
 				writer.WriteAttributeString("type", ((int)reboot.Type).ToString());
 				writer.WriteEndElement();
@@ -272,7 +272,7 @@ namespace Telrevex.XmlPackageProcessor
 			// Names omits the element entirely.
 			if(ta != null && ta.Names.Length > 0)
 			{
-				logger.Log(Util.Log.Level.Finer, "Writing TargetApps element");
+				logger.Log(Telrevex.Util.Log.Level.Finer, "Writing TargetApps element");
 				writer.WriteStartElement(ta.ElementName);
 					foreach(string item in ta.Names)
 					{
@@ -293,7 +293,7 @@ namespace Telrevex.XmlPackageProcessor
 		{
 			if(preload != null)
 			{
-				logger.Log(Util.Log.Level.Finer, "Writing Preload element");
+				logger.Log(Telrevex.Util.Log.Level.Finer, "Writing Preload element");
 				writer.WriteStartElement(preload.ElementName);
 				writer.WriteString(preload.Comment);
 				writer.WriteEndElement();
@@ -309,7 +309,7 @@ namespace Telrevex.XmlPackageProcessor
 		{
 			if(url != null)
 			{
-				logger.Log(Util.Log.Level.Finer, "Writing URL element");
+				logger.Log(Telrevex.Util.Log.Level.Finer, "Writing URL element");
 				writer.WriteStartElement(url.ElementName);
 				writer.WriteAttributeString("default", url.Default.ToString());
 				if(url.Descs != null)
@@ -346,7 +346,7 @@ namespace Telrevex.XmlPackageProcessor
 		{
 			if(install != null)
 			{
-				logger.Log(Util.Log.Level.Finer, "Writing Install element");
+				logger.Log(Telrevex.Util.Log.Level.Finer, "Writing Install element");
 				writer.WriteStartElement(install.ElementName);
 				writer.WriteAttributeString("rc", install.RC.ToString());
 				writer.WriteAttributeString("type", install.Type.ToString());
@@ -376,7 +376,7 @@ namespace Telrevex.XmlPackageProcessor
 		{
 			if(uninstall != null)
 			{
-				logger.Log(Util.Log.Level.Finer, "Writing Uninstall element");
+				logger.Log(Telrevex.Util.Log.Level.Finer, "Writing Uninstall element");
 				writer.WriteStartElement(uninstall.ElementName);
 				writer.WriteAttributeString("rc", uninstall.RC.ToString());
 				writer.WriteAttributeString("type", uninstall.Type.ToString());
@@ -421,7 +421,7 @@ namespace Telrevex.XmlPackageProcessor
 		{
 			if(di != null)
 			{
-				logger.Log(Util.Log.Level.Finer, "Writing DetectInstall element");
+				logger.Log(Telrevex.Util.Log.Level.Finer, "Writing DetectInstall element");
 				if(Wow6432.detect3264() == "64")
 				{
 					setValue();
@@ -437,7 +437,7 @@ namespace Telrevex.XmlPackageProcessor
 		{
 			if(dependencies != null)
 			{
-				logger.Log(Util.Log.Level.Finer, "Writing Dependencies element");
+				logger.Log(Telrevex.Util.Log.Level.Finer, "Writing Dependencies element");
 				if(Wow6432.detect3264() == "64")
 				{
 					setValue();
@@ -458,7 +458,7 @@ namespace Telrevex.XmlPackageProcessor
 		{
 			if(files != null)
 			{
-				logger.Log(Util.Log.Level.Finer, "Writing Files element");
+				logger.Log(Telrevex.Util.Log.Level.Finer, "Writing Files element");
 				writer.WriteStartElement(files.ElementName);
 				
 				// The four lists are written only if at least one is non-empty; an all-empty Files
@@ -487,7 +487,7 @@ namespace Telrevex.XmlPackageProcessor
 		{
 			if(pi != null)
 			{
-				logger.Log(Util.Log.Level.Finer, "Writing PublishingInfo element");
+				logger.Log(Telrevex.Util.Log.Level.Finer, "Writing PublishingInfo element");
 					writer.WriteStartElement(pi.ElementName);
 						writer.WriteStartElement("MTMs");
 						if(pi != null)
@@ -953,7 +953,7 @@ namespace Telrevex.XmlPackageProcessor
                         // The Or branch runs only when an earlier And sibling set both hasCpu and
                         // hasOr; it then looks for a _FileExists child and clears canChange when
                         // one is found, so file paths under that Or are left unredirected.
-                        if (rule.RuleType == RuleType.logicalEnclosure && ((ILogicalEnclosure)rule).Rules!= null)
+                        if (rule.RuleType == RuleType.LogicalEnclosure && ((ILogicalEnclosure)rule).Rules!= null)
                         {
                             if((rule is OrElement) && hasCpu && hasOr)
                             {
@@ -1053,7 +1053,7 @@ namespace Telrevex.XmlPackageProcessor
 			{
 				// A logical enclosure with null Rules falls through to writeMethod, which has no
 				// case for it and writes nothing.
-				if(rule.RuleType == RuleType.logicalEnclosure && ((ILogicalEnclosure)rule).Rules != null)
+				if(rule.RuleType == RuleType.LogicalEnclosure && ((ILogicalEnclosure)rule).Rules != null)
 				{
 					writer.WriteStartElement(rule.ElementName);
 					foreach(IRule item in ((ILogicalEnclosure)rule).Rules)
@@ -1360,9 +1360,7 @@ namespace Telrevex.XmlPackageProcessor
 						writeInstall(element as InstallElement, writer);
 						break;
 					}
-					// The case label is spelled "Unistall", so an element named "Uninstall"
-					// reaches no case.
-					case "Unistall":
+					case "Uninstall":
 					{
 						writeUnistall(element as UninstallElement, writer);
 						break;
@@ -1387,7 +1385,7 @@ namespace Telrevex.XmlPackageProcessor
 						writePublishingInfo(element as PublishingInfoElement, writer);
 						break;
 					}
-					case "CmdLine":
+					case "Cmdline":
 					{
 						writeCmdLine(element as CmdlineElement, writer);
 						break;

@@ -1,0 +1,2 @@
+@echo off
+echo Installing the sample utility
