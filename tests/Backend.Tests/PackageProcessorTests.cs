@@ -55,6 +55,18 @@ namespace Telrevex.Tests
 			return processor;
 		}
 
+		/// <summary>
+		/// Saves the package to a second file, checks the stamp written and loads it back.
+		/// </summary>
+		private PackageElement SaveAndLoadBack(PackageProcessor processor, string stamp)
+		{
+			processor.File = Path.Combine(folder, "saved.xml");
+			processor.SaveToFile();
+			Assert.Contains("<?pcdDescriptor version=\"" + stamp + "\"?>", File.ReadAllText(processor.File));
+			processor.LoadFromFile();
+			return processor.Package;
+		}
+
 		public void Dispose()
 		{
 			Directory.Delete(folder, true);
@@ -94,12 +106,7 @@ namespace Telrevex.Tests
 			{
 				PackageProcessor processor = Load(Descriptor("drv01.xml", stamp, "", Rules));
 				PackageElement original = processor.Package;
-				processor.File = Path.Combine(folder, "saved.xml");
-				processor.SaveToFile();
-
-				Assert.Contains("<?pcdDescriptor version=\"0230\"?>", File.ReadAllText(processor.File));
-				processor.LoadFromFile();
-				PackageElement saved = processor.Package;
+				PackageElement saved = SaveAndLoadBack(processor, "0230");
 				Assert.Equal("230", saved.PCDDescriptorVersion);
 				Assert.Equal(original.Title, saved.Title);
 				Assert.Equal(original.Install, saved.Install);
@@ -122,12 +129,7 @@ namespace Telrevex.Tests
 			string url = "<URL default=\"EN\"><Desc id=\"EN\">http://www.vendor.example/drv01</Desc></URL>";
 			PackageProcessor processor = Load(Descriptor("drv01.xml", "0230X", url, Rules));
 			Assert.Null(processor.Package.ReleaseDate);
-			processor.File = Path.Combine(folder, "saved.xml");
-			processor.SaveToFile();
-
-			Assert.Contains("<?pcdDescriptor version=\"0230X\"?>", File.ReadAllText(processor.File));
-			processor.LoadFromFile();
-			PackageElement saved = processor.Package;
+			PackageElement saved = SaveAndLoadBack(processor, "0230X");
 			Assert.Equal("230X", saved.PCDDescriptorVersion);
 			Assert.Equal("http://www.vendor.example/drv01", saved.Url.Descs[0].Desc);
 			Assert.Equal(SeverityType.Extra, saved.Severity.Type);
