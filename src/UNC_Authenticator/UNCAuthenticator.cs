@@ -142,6 +142,7 @@ namespace Telrevex.UNC_Authenticator
 			sourceKey = parentKey.OpenSubKey(keyNameToCopy);
 			
 			RecurseCopyKey(sourceKey, newKey);
+			newKey.Close();
 		}
 
 		/// <summary>
@@ -170,6 +171,7 @@ namespace Telrevex.UNC_Authenticator
 
 				// Recursively copy the next subkey.
 				RecurseCopyKey(sourceSubKey, destinationSubKey);
+				destinationSubKey.Close();
 			}
 		}
 

@@ -65,6 +65,29 @@ namespace Telrevex.Tests
 		}
 
 		[Fact]
+		public void AnImportCopiesAStoredConnectionOfTheSameShare()
+		{
+			const string importedShare = @"\\fileserver\imported";
+			try
+			{
+				Authenticator(new UNCAuthenticator("backendstored", importedShare, "carol", "stored pass"), MapdrvDirectory).Connect();
+				UNCAuthenticator import = Authenticator(new UNCAuthenticator("backendimported", importedShare), MapdrvDirectory);
+				import.RunFromImport = true;
+				import.Connect();
+				using(RegistryKey key = Registry.LocalMachine.OpenSubKey(Connections + "backendimported"))
+				{
+					Assert.Equal(importedShare, key.GetValue("unc"));
+					Assert.Equal("carol", key.GetValue("user"));
+				}
+			}
+			finally
+			{
+				Registry.LocalMachine.DeleteSubKeyTree(Connections + "backendstored", false);
+				Registry.LocalMachine.DeleteSubKeyTree(Connections + "backendimported", false);
+			}
+		}
+
+		[Fact]
 		public void AShareWithoutAUserFailsWhenTheDialogIsOff()
 		{
 			UNCAuthenticator authenticator = Authenticator(new UNCAuthenticator("backendnouser", Share, "", ""), MapdrvDirectory);
