@@ -72,11 +72,13 @@ namespace QuestServer
 			query.XmlResolver = null;
 			query.Load(request);
 			string mtm = Value(query, "queryValue");
+			string os = Value(query, "os");
+			string osLanguage = Value(query, "osLanguage");
 			List<XmlElement> matches = new List<XmlElement>();
 			foreach(XmlElement item in catalog.DocumentElement.GetElementsByTagName("item"))
 				if(MtmMatches(item.GetAttribute("mtm"), mtm) &&
-					Same(item.GetAttribute("os"), Value(query, "os")) &&
-					Same(item.GetAttribute("osLanguage"), Value(query, "osLanguage")))
+					Same(item.GetAttribute("os"), os) &&
+					Same(item.GetAttribute("osLanguage"), osLanguage))
 					matches.Add(item);
 
 			StringBuilder text = new StringBuilder();

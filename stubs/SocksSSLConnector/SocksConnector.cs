@@ -29,7 +29,6 @@ namespace SocksSSLConnector
 		private int blockSize = 4096;
 		private long range = -1;
 		private bool allowAutoRedirect = true;
-		private string[] certificates;
 		private StringBuilder requestHeaders = new StringBuilder();
 		private TcpClient client;
 		private Stream stream;
@@ -95,7 +94,7 @@ namespace SocksSSLConnector
 		public void BlockSize(int size) { blockSize = size; }
 
 		/// <summary>The accepted certificates; the caller judges them, this accepts any</summary>
-		public void Certificates(string[] names) { certificates = names; }
+		public void Certificates(string[] names) { }
 
 		/// <summary>The body of the request</summary>
 		public void Request(string body) { request = body; }
