@@ -175,7 +175,7 @@ namespace Telrevex.FileDownloader
 				}
 				Download();
 			}
-			catch(Exception e)
+			catch(Exception)
 			{
 
 				logger.Log(Level.Severe,
@@ -183,7 +183,7 @@ namespace Telrevex.FileDownloader
 					ObjectName + " Error message = " + 
 					socksConnector.GetError() + " error code = " +
 					socksConnector.GetErorCode());
-				throw e;
+				throw;
 			}
 		}
 
@@ -344,12 +344,13 @@ namespace Telrevex.FileDownloader
 		/// <returns>Whether the certificate is valid or not</returns>
 		private bool CertificateValidation(string certificate)
 		{
-			//Looks if it is a valid server
+			//Looks if it is a valid server: a CN of the subject is a listed name or a host under one
 			try
 			{
 				foreach(string cert in certificates)
-					if(certificate.IndexOf(cert)>=0)
-						return true;
+					foreach(string part in certificate.Split(','))
+						if(part.Trim() == "CN=" + cert || (part.Trim().StartsWith("CN=") && part.Trim().EndsWith("." + cert)))
+							return true;
 			}
 			catch
 			{
@@ -373,6 +374,7 @@ namespace Telrevex.FileDownloader
 			catch(Exception e)
 			{
 				logger.Log(Level.Severe,e.Message);
+				throw;
 			}
 		}
 
@@ -389,7 +391,7 @@ namespace Telrevex.FileDownloader
 					IDictionaryEnumerator reqHeadersEnum = requestHeaders.GetEnumerator();
 					while(reqHeadersEnum.MoveNext())
 					{
-						header = reqHeadersEnum.Key + ": " + reqHeadersEnum.Value + (char)10 + (char)13;
+						header = reqHeadersEnum.Key + ": " + reqHeadersEnum.Value + (char)13 + (char)10;
 						socksConnector.AddRequestHeaders(header);
 					}
 				}

@@ -39,10 +39,10 @@ namespace Telrevex.UNC_Authenticator
 		private string shareName = null;
 		private bool showDialog = true;
         /// <summary>
-        /// Static and set by DriveToUncFormat, so one instance's folder check changes how Connect
-        /// and Disconnect behave on every other instance.
+        /// Set by DriveToUncFormat when the share is a folder on this machine, for Connect and
+        /// Disconnect of this instance.
         /// </summary>
-        private static bool thisMachine = false;
+        private bool thisMachine = false;
 		private IWindowsServiceCommandExecutor commandExecutor = null;
 		private bool isRemoteFolder = false;
 		private string userName = null;
@@ -143,6 +143,7 @@ namespace Telrevex.UNC_Authenticator
 			
 			RecurseCopyKey(sourceKey, newKey);
 			newKey.Close();
+			sourceKey.Close();
 		}
 
 		/// <summary>
@@ -172,6 +173,7 @@ namespace Telrevex.UNC_Authenticator
 				// Recursively copy the next subkey.
 				RecurseCopyKey(sourceSubKey, destinationSubKey);
 				destinationSubKey.Close();
+				sourceSubKey.Close();
 			}
 		}
 
@@ -208,6 +210,7 @@ namespace Telrevex.UNC_Authenticator
 				}
 							
 			}
+			rk.Close();
 		}
 		#endregion
 		#region Connection Methods
@@ -237,9 +240,8 @@ namespace Telrevex.UNC_Authenticator
                 ConnectionOptions options = new ConnectionOptions();
                 ManagementScope scope = new ManagementScope("\\\\localhost", options); 
 				ObjectQuery query = new ObjectQuery("select Caption, DriveType from Win32_LogicalDisk"); 
-				ManagementObjectSearcher searcher = new ManagementObjectSearcher(scope,query); 
-				ManagementObjectCollection queryCollection = searcher.Get(); 
-
+				using (ManagementObjectSearcher searcher = new ManagementObjectSearcher(scope,query)) 
+				using (ManagementObjectCollection queryCollection = searcher.Get()) 
 				foreach (ManagementObject m in queryCollection) 
 				{
 					driveName = m["Caption"].ToString();
@@ -415,7 +417,7 @@ namespace Telrevex.UNC_Authenticator
 			string driveLetter="";
             if (System.IO.Directory.Exists(shareName))
             {
-                UNCAuthenticator.thisMachine = true;
+                this.thisMachine = true;
                 return;
             }
 
@@ -427,7 +429,7 @@ namespace Telrevex.UNC_Authenticator
 
 			if(shareName.StartsWith(@"\\"))
 			{
-                UNCAuthenticator.thisMachine = false;
+                this.thisMachine = false;
 				logger.Log(Level.Info, "Connecting to local repository at -> " + shareName);
 				isRemoteFolder = true;
 				return;
@@ -469,7 +471,7 @@ namespace Telrevex.UNC_Authenticator
 		public int Disconnect()
 		{
            // Local folders were never connected, so there is nothing to disconnect.
-           if (UNCAuthenticator.thisMachine && !shareName.StartsWith(@"\\"))
+           if (this.thisMachine && !shareName.StartsWith(@"\\"))
                 return 0;
 
             return ExecuteCommand(MAPDRV, "/disconnect " + appName);		

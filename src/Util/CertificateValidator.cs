@@ -5,8 +5,8 @@ using System.Net;
 namespace Telrevex.Util
 {
 	/// <summary>
-	/// Accepts a server certificate when any CN part of its subject ends with one of the names in
-	/// the static certificates list; certificateProblem is ignored.
+	/// Accepts a server certificate that has no certificateProblem when a CN part of its subject is
+	/// one of the names in the static certificates list or a host under one.
 	/// </summary>
 	public class CertificateValidator:ICertificatePolicy
 	{
@@ -38,14 +38,14 @@ namespace Telrevex.Util
 			{
 				for (int i= 0; i< namesProps.Length; i++)
 				{
-					// Matches only after the comma split, so the first subject part, which has no
-					// leading space, is never tested.
-					if (namesProps[i].StartsWith(" CN"))
+					if (namesProps[i].Trim().StartsWith("CN="))
 					{
 						for (int j=0; j<certificates.Length;j++)
 						{
-							// Plain suffix match: "evil-ibm.com" also matches "ibm.com".
-							if (namesProps[i].EndsWith(certificates[j]))
+							// "www.vendor.example" and "vendor.example" match "vendor.example";
+							// "evil-vendor.example" does not.
+							if (certificateProblem == 0 && (namesProps[i].Trim() == "CN=" + certificates[j] ||
+								namesProps[i].EndsWith("." + certificates[j])))
 								result=true;
 							Console.WriteLine("\nValidation of {0} with {1} Result: {2}", namesProps[i], certificates[j], result);
 						}

@@ -39,8 +39,9 @@ namespace Telrevex.Util
 			{
                 // Backslashes and quotes are escaped so the name stays inside the WQL string
                 // literal.
-                ManagementObjectSearcher processSearch = new ManagementObjectSearcher("SELECT * FROM Win32_Process WHERE Name = \"" + fullName.Replace("\\", "\\\\").Replace("\"", "\\\"") + "\"");
-				return processSearch.Get().Count > 0;
+                using (ManagementObjectSearcher processSearch = new ManagementObjectSearcher("SELECT * FROM Win32_Process WHERE Name = \"" + fullName.Replace("\\", "\\\\").Replace("\"", "\\\"") + "\""))
+				using (ManagementObjectCollection processes = processSearch.Get())
+					return processes.Count > 0;
 			}
 
 			return IsProcessRunningDll(procName);

@@ -107,6 +107,7 @@ namespace Telrevex.Util
 		{
 			string[] Keys;
 			object OR = null;
+			RegistryKey[] ReadKey = null;
 
 			try
 			{
@@ -114,7 +115,7 @@ namespace Telrevex.Util
 				Keys = RegPath.Split(Delimit);
 
 				// Build Reg keys to read the value we are after.
-				RegistryKey[] ReadKey = new RegistryKey[RegPath.Length + 1];
+				ReadKey = new RegistryKey[RegPath.Length + 1];
 
 				ReadKey[0] = SelectKey(Key);
 				for (int i = 0; i < Keys.Length; i++)
@@ -127,6 +128,12 @@ namespace Telrevex.Util
 			catch (Exception)
 			{
 				return OR;
+			}
+			finally
+			{
+				// The opened subkeys are closed; the root key at 0 stays open.
+				for (int i = 1; ReadKey != null && i < ReadKey.Length && ReadKey[i] != null; i++)
+					ReadKey[i].Close();
 			}
 
 			return OR;
@@ -142,7 +149,7 @@ namespace Telrevex.Util
 			// Get seed to generate Random numbers.
 			byte[] B1 = ReadBinary(REGUTIL_KEYS.HKLM,
 				@"Software\Microsoft\Cryptography\RNG", "Seed");
-			for(int i=0; i < B1.Length; i++)
+			for(int i=0; B1 != null && i < B1.Length; i++)
 				Console.WriteLine(B1[i].ToString());
 
 		}

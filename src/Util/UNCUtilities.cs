@@ -83,7 +83,8 @@ namespace Telrevex.Util
 			if(rc == ERROR_MORE_DATA)
 			{
 				//Re-trieve with size of the string
-				lpBuffSize = rc;
+				lpBuffSize = maxPath;
+				sb.EnsureCapacity(lpBuffSize);
 
 				rc = WNetGetConnection("z:", sb, ref lpBuffSize);
 			}

@@ -114,9 +114,7 @@ namespace Telrevex.XmlPackageProcessor
 		 **/
 		public override int GetHashCode()
 		{
-			// Equality is by value but the hash stays by reference, so equal lists may hash
-			// differently in hash-based collections.
-			return base.GetHashCode ();
+			return this.list.Count;
 		}
 
 

@@ -88,7 +88,7 @@ namespace Telrevex.XmlPackageProcessor
 
 		public override int GetHashCode()
 		{
-			return base.GetHashCode ();
+			return (this.Name == null) ? 0 : this.Name.GetHashCode();
 		}
 
 		#region IElement Members

@@ -42,7 +42,7 @@ namespace Telrevex.XmlPackageProcessor
 		}
 
 		/// <summary>
-		/// DeviceDesc entries must appear in the same order to be equal.
+		/// DeviceDesc entries may appear in any order.
 		/// </summary>
 		public override bool Equals(object obj)
 		{

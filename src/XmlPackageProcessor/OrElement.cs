@@ -14,7 +14,7 @@ namespace Telrevex.XmlPackageProcessor
 		private RuleList rules = new RuleList();
 
 		/// <summary>
-		/// Child rules are compared in order through RuleList equality.
+		/// Child rules are compared in any order through RuleList equality.
 		/// </summary>
 		public override bool Equals(object obj)
 		{
@@ -36,7 +36,7 @@ namespace Telrevex.XmlPackageProcessor
 
 		public override int GetHashCode()
 		{
-			return base.GetHashCode ();
+			return (this.Rules == null) ? 0 : this.Rules.Count;
 		}
 
 		#region ILogicalEnclosure

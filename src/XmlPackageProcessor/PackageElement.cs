@@ -343,7 +343,7 @@ namespace Telrevex.XmlPackageProcessor
 
 		public override int GetHashCode()
 		{
-			return base.GetHashCode ();
+			return this.ElementName.GetHashCode();
 		}
 
 		#region IElement Members

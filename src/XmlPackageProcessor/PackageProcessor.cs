@@ -143,7 +143,7 @@ namespace Telrevex.XmlPackageProcessor
 		public void LoadFromFile()
 		{
 			if(this.file == null)
-				new NullReferenceException("The file name is null");
+				throw new NullReferenceException("The file name is null");
 
 			logger.Log(Level.Info, "Loading XML Descriptor from " + this.file);
 			try
@@ -167,7 +167,7 @@ namespace Telrevex.XmlPackageProcessor
 		public void SaveToFile()
 		{
 			if (this.file==null)
-				new NullReferenceException("The file name is null");
+				throw new NullReferenceException("The file name is null");
 
 			logger.Log(Level.Info, "Saving XML Descriptor to " + this.file);
 			// Writes whatever package is currently held.
@@ -251,8 +251,9 @@ namespace Telrevex.XmlPackageProcessor
 		{
 			// && short-circuits: once a file is missing, the remaining lists and files are not
 			// filled.
-			bool result = true;
-			if (package.Files != null)
+			// No package gives false.
+			bool result = package != null;
+			if (result && package.Files != null)
 			{
 				result = result && fillFileInfoFromList(package.Files.Installers);
 				result = result && fillFileInfoFromList(package.Files.Readmes);

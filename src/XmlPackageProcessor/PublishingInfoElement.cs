@@ -60,8 +60,7 @@ namespace Telrevex.XmlPackageProcessor
 				ret = Util.Misc.CompareArrays(this.OSs, pie.OSs, false) &&
 					Util.Misc.CompareArrays(this.MTMs, pie.MTMs, false);
 
-				// Unless both language arrays are non-null with the same length, the result rests
-				// on OSs and MTMs alone, so differing or null languages can still compare equal.
+				// Language arrays of different lengths, or null against non-null, are unequal.
 				if ( ret && this.OSLangs != null && pie.OSLangs != null
 					&& this.OSLangs.Length == pie.OSLangs.Length)
 				{
@@ -69,6 +68,8 @@ namespace Telrevex.XmlPackageProcessor
 					for (int i = 0; i < this.OSLangs.Length && ret != false; i++)
 						ret = this.OSLangs[i].Equals(pie.OSLangs[i]);
 				}
+				else if ( ret )
+					ret = this.OSLangs == null && pie.OSLangs == null;
 			}
 
 			return ret;

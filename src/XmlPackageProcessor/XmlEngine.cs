@@ -54,12 +54,18 @@ namespace Telrevex.XmlPackageProcessor
                     pcd.PCDDescriptorVersion = "230";
                 
 				XmlTextWriter xmlWriter = new XmlTextWriter(fileName,Encoding.UTF8);
-				xmlWriter.Formatting = Formatting.Indented;
-				XmlPackageWriter.Write(package,xmlWriter);
-				xmlWriter.Flush();
-				// The writer must be closed before writeVersion reopens the same file for reading
-				// and overwriting.
-				xmlWriter.Close();
+				try
+				{
+					xmlWriter.Formatting = Formatting.Indented;
+					XmlPackageWriter.Write(package,xmlWriter);
+					xmlWriter.Flush();
+				}
+				finally
+				{
+					// The writer must be closed before writeVersion reopens the same file for
+					// reading and overwriting, and also when writing fails.
+					xmlWriter.Close();
+				}
                 // The stamp is added in a second pass, after the package has been fully written to
                 // disk.
                 writeVersion(fileName);
@@ -115,9 +121,8 @@ namespace Telrevex.XmlPackageProcessor
             String fileName = path;
             String vesionName = null;
             String version = null;
-            // This counts every processing instruction in the file, not only pcdDescriptor ones.
-            // Any other instruction therefore pushes the count above 1 and marks the version
-            // invalid.
+            // This counts the pcdDescriptor processing instructions; other instructions, such as
+            // a stylesheet link, are not version stamps.
             int vesionCount = versionNumber(fileName);
             if (vesionCount == 0)
             {
@@ -128,34 +133,40 @@ namespace Telrevex.XmlPackageProcessor
             {
                 XmlTextReader reader = new XmlTextReader(fileName);
                 reader.XmlResolver = null;
-                while (reader.Read())
+                try
                 {
-                    if (reader.NodeType == XmlNodeType.ProcessingInstruction)
+                    while (reader.Read())
                     {
-                        vesionName = reader.Name;
-                        version = reader.Value;
-                        version = rearrangeVersion(version);
-                        // The check is case-insensitive, which lets "0230x" through. The value is
-                        // upper-cased first so setVersion receives "230X".
-                        if (isValidVersion(version))
+                        if (reader.NodeType == XmlNodeType.ProcessingInstruction && reader.Name == "pcdDescriptor")
                         {
-                            version = version.ToUpper();
-                            // The ten characters `version="0` and the closing quote are removed.
-                            // For example, version="0230" is 15 characters long, so Substring(10,
-                            // 4) gives "230".
-                            setVersion(version.Substring(10, (version.Length - 1) - 10));
-                        }
-                        else
-                        {
-                            // An unrecognized stamp is still stored, upper-cased and with the same
-                            // prefix and quote removed, so callers can see which value the file
-                            // held.
-                            PCDDescriptorVersionValue.Instance.PCDDescriptorVersion = version.Substring(10, (version.Length - 1) - 10).ToUpper();
-                            logger.Log(Level.Severe, "version = " + PCDDescriptorVersionValue.Instance.PCDDescriptorVersion + ", It is not a invalid version string");
+                            vesionName = reader.Name;
+                            version = reader.Value;
+                            version = rearrangeVersion(version);
+                            // The check is case-insensitive, which lets "0230x" through. The value is
+                            // upper-cased first so setVersion receives "230X".
+                            if (isValidVersion(version))
+                            {
+                                version = version.ToUpper();
+                                // The ten characters `version="0` and the closing quote are removed.
+                                // For example, version="0230" is 15 characters long, so Substring(10,
+                                // 4) gives "230".
+                                setVersion(version.Substring(10, (version.Length - 1) - 10));
+                            }
+                            else
+                            {
+                                // An unrecognized stamp is still stored, upper-cased and with the same
+                                // prefix and quote removed, so callers can see which value the file
+                                // held.
+                                PCDDescriptorVersionValue.Instance.PCDDescriptorVersion = version.Substring(10, (version.Length - 1) - 10).ToUpper();
+                                logger.Log(Level.Severe, "version = " + PCDDescriptorVersionValue.Instance.PCDDescriptorVersion + ", It is not a invalid version string");
+                            }
                         }
                     }
                 }
-                reader.Close();
+                finally
+                {
+                    reader.Close();
+                }
             }
             else if (vesionCount > 1)
             {
@@ -201,10 +212,9 @@ namespace Telrevex.XmlPackageProcessor
             {
                 while (reader.Read())
                 {
-                    if (reader.NodeType == XmlNodeType.ProcessingInstruction)
+                    if (reader.NodeType == XmlNodeType.ProcessingInstruction && reader.Name == "pcdDescriptor")
                         number++;
                 }
-                reader.Close();
             }
             catch (Exception e)
             {
@@ -213,7 +223,11 @@ namespace Telrevex.XmlPackageProcessor
                 // A parse failure returns 10 so that getVersion takes its "more than one" branch.
                 // That branch sets "InvalidVersion" again and adds a log entry.
                 return 10;
-            }    
+            }
+            finally
+            {
+                reader.Close();
+            }
             return number;
         }
         private static bool isValidVersion(String version)

@@ -1130,31 +1130,32 @@ namespace Telrevex.XmlPackageProcessor
 		/// </summary>
 		private static IRule loadMethod(XmlNode node)
 		{
-			// The table is built lazily on first use and is not locked. Its keys must match the
-			// methodsNames array, because isRuleName filters on that array first.
+			// The table is built lazily on first use, and shared only once it is full. Its keys
+			// must match the methodsNames array, because isRuleName filters on that array first.
 			if (_methodNames == null)
 			{
 				// 19 entries with a load factor of 0.5 fit within the initial capacity of 38.
-				_methodNames = new Hashtable(38, 0.5F);
-				_methodNames.Add("_AddRemovePrograms", 0);
-				_methodNames.Add("_Bios", 1);
-				_methodNames.Add("_BiosDate", 2);
-				_methodNames.Add("_Coreq", 3);
-				_methodNames.Add("_Driver", 4);
-				_methodNames.Add("_EmbeddedControllerVersion", 5);
-				_methodNames.Add("_ExternalDetection", 6);
-				_methodNames.Add("_FileDate", 7);
-				_methodNames.Add("_FileVersion", 8);
-				_methodNames.Add("_FileExists", 9);
-				_methodNames.Add("_HDD", 10);
-				_methodNames.Add("_OS", 11);
-				_methodNames.Add("_OSLang", 12);
-				_methodNames.Add("_PnPID", 13);
-				_methodNames.Add("_RegistryKey", 14);
-				_methodNames.Add("_RegistryKeyValue", 15);
-				_methodNames.Add("_SupportedSystems", 16);
-                _methodNames.Add("_CPUAddressWidth", 17);
-                _methodNames.Add("_SystemVendor", 18);
+				Hashtable methodNames = new Hashtable(38, 0.5F);
+				methodNames.Add("_AddRemovePrograms", 0);
+				methodNames.Add("_Bios", 1);
+				methodNames.Add("_BiosDate", 2);
+				methodNames.Add("_Coreq", 3);
+				methodNames.Add("_Driver", 4);
+				methodNames.Add("_EmbeddedControllerVersion", 5);
+				methodNames.Add("_ExternalDetection", 6);
+				methodNames.Add("_FileDate", 7);
+				methodNames.Add("_FileVersion", 8);
+				methodNames.Add("_FileExists", 9);
+				methodNames.Add("_HDD", 10);
+				methodNames.Add("_OS", 11);
+				methodNames.Add("_OSLang", 12);
+				methodNames.Add("_PnPID", 13);
+				methodNames.Add("_RegistryKey", 14);
+				methodNames.Add("_RegistryKeyValue", 15);
+				methodNames.Add("_SupportedSystems", 16);
+                methodNames.Add("_CPUAddressWidth", 17);
+                methodNames.Add("_SystemVendor", 18);
+				_methodNames = methodNames;
 			}
 			//methods
 			String name = node.Name;
@@ -1569,7 +1570,7 @@ namespace Telrevex.XmlPackageProcessor
 				int i=0;
 				foreach (XmlNode node in nodeList)
 					if(node.Name.Equals(elementName))
-						try{aux[i++] = (Language) Enum.Parse(Language.EN.GetType(), node.InnerText, true);}catch(ArgumentException){}
+						try{aux[i] = (Language) Enum.Parse(Language.EN.GetType(), node.InnerText, true); i++;}catch(ArgumentException){}
 				if(i == nodeList.Count)
 					langs = aux;
 				else

@@ -60,9 +60,8 @@ namespace Telrevex.XmlPackageProcessor
 					writeSeverity(package.Severity,writer);
 					writeSeverityOverride(package.SeverityOverride,writer);
 					
-					// Vendor is dereferenced without a null check, so a package with a null Vendor
-					// or VendorValue throws here.
-					if(package.Vendor.VendorValue.Trim().Length > 0)
+					if(package.Vendor != null && package.Vendor.VendorValue != null &&
+					   package.Vendor.VendorValue.Trim().Length > 0)
 						writeVendor(package.Vendor, writer);
 					
 					writeExtractCommand(package.ExtractCommand, writer);

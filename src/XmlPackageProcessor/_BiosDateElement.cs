@@ -32,8 +32,7 @@ namespace Telrevex.XmlPackageProcessor
 
 			if(bde != null)
 			{
-				// Null arrays are never equal, even when both sides are null, unlike the other
-				// elements.
+				// Two null arrays are equal; null against non-null is not.
 				ret = ( this.Date != null && bde.Date != null && this.Date.Length == bde.Date.Length);
 
 				if ( ret )
@@ -41,6 +40,8 @@ namespace Telrevex.XmlPackageProcessor
 					for(int i = 0; i < this.Date.Length && ret != false; i ++)
 						ret = this.Date[i] == bde.Date[i];
 				}
+				else
+					ret = this.Date == null && bde.Date == null;
 			}
 
 			return ret;

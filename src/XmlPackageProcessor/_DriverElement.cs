@@ -90,7 +90,7 @@ namespace Telrevex.XmlPackageProcessor
 		}
 
 		/// <summary>
-		/// HasDate is not part of the comparison, but Date always is, even when HasDate is false.
+		/// Date is compared only when HasDate is set.
 		/// </summary>
 		public override bool Equals(object obj)
 		{
@@ -99,7 +99,8 @@ namespace Telrevex.XmlPackageProcessor
 
 			if (c != null)
 				result = (Object.Equals(this.Level, c.Level) && Object.Equals(this.Version, c.Version) && Object.Equals(this.File, c.File)
-					&& Object.Equals(this.ServiceName, c.ServiceName) && Object.Equals(this.Date, c.Date));
+					&& Object.Equals(this.ServiceName, c.ServiceName) && this.HasDate == c.HasDate
+					&& (!this.HasDate || Object.Equals(this.Date, c.Date)));
 
 			return result;
 		}

@@ -39,8 +39,8 @@ namespace Telrevex.XmlPackageProcessor
 		}
 
 		/// <summary>
-		/// Arrays are compared position by position, so the same values in a different order are
-		/// not equal. Two null arrays count as equal, but a null array never equals an empty one.
+		/// Arrays are compared in any order. Two null arrays count as equal, but a null array never
+		/// equals an empty one.
 		/// </summary>
 		public override bool Equals(object obj)
 		{

@@ -10,7 +10,7 @@ namespace Telrevex.XmlPackageProcessor
 	public class _OSElement: IRule, IElement
 	{
 		/// <summary>
-		/// The order of names matters for Equals.
+		/// The order of names does not matter for Equals.
 		/// </summary>
 		private string[] osNames;
 

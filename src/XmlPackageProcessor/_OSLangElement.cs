@@ -21,8 +21,7 @@ namespace Telrevex.XmlPackageProcessor
 			_OSLangElement c = obj as _OSLangElement;
 			bool result = false;
 
-			// Two elements whose Langs are both null are not equal, not even an element compared
-			// with itself.
+			// Two elements whose Langs are both null are equal.
 			if (c != null && this.Langs != null && c.Langs != null && this.Langs.Length == c.Langs.Length)
 			{
 				result = true;
@@ -30,6 +29,8 @@ namespace Telrevex.XmlPackageProcessor
 				for (int i = 0; i < this.Langs.Length && result !=false ; i++)
 					result = this.Langs[i] == c.Langs[i];
 			}
+			else if (c != null)
+				result = this.Langs == null && c.Langs == null;
 
 			return result;
 		}

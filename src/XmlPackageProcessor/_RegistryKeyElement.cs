@@ -12,7 +12,7 @@ namespace Telrevex.XmlPackageProcessor
 		private string[] key;
 
 		/// <summary>
-		/// Equals compares keys position by position; two null arrays are equal.
+		/// Equals compares keys in any order; two null arrays are equal.
 		/// </summary>
 		public string[] Key
 		{
@@ -38,7 +38,7 @@ namespace Telrevex.XmlPackageProcessor
 
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			return (this.Key == null) ? 0 : this.Key.Length;
 		}
 
 		#region IRule Members

@@ -102,7 +102,7 @@ namespace Telrevex.XmlPackageProcessor
 
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			return (this.KeyName == null) ? 0 : this.KeyName.GetHashCode();
 		}
 
 		#region IElement Members

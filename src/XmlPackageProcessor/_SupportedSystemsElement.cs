@@ -13,7 +13,7 @@ namespace Telrevex.XmlPackageProcessor
 		private string[] system;
 
 		/// <summary>
-		/// Equals compares entries in order, so the same systems listed differently are unequal.
+		/// Equals compares entries in any order.
 		/// </summary>
 		public string[] System
 		{
@@ -42,7 +42,7 @@ namespace Telrevex.XmlPackageProcessor
 
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			return (this.System == null) ? 0 : this.System.Length;
 		}
 
 		#region IElement Members

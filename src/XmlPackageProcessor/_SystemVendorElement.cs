@@ -12,7 +12,7 @@ namespace Telrevex.XmlPackageProcessor
 		private string[] name;
 
 		/// <summary>
-		/// Vendor names are compared in order; two null arrays count as equal.
+		/// Vendor names are compared in any order; two null arrays count as equal.
 		/// </summary>
 		public string[] Name
 		{
@@ -38,7 +38,7 @@ namespace Telrevex.XmlPackageProcessor
 
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			return (this.Name == null) ? 0 : this.Name.Length;
 		}
 
 		#region IElement Members

@@ -99,10 +99,10 @@ namespace SocksSSLConnector
 		/// <summary>The body of the request</summary>
 		public void Request(string body) { request = body; }
 
-		/// <summary>Adds a header line to the request</summary>
+		/// <summary>Adds header lines, each ended by CR LF, to the request as they are given</summary>
 		public void AddRequestHeaders(string header)
 		{
-			requestHeaders.Append(header.Trim('\r', '\n')).Append("\r\n");
+			requestHeaders.Append(header);
 		}
 		#endregion
 

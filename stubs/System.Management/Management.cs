@@ -50,7 +50,7 @@ namespace System.Management
 	/// <summary>
 	/// Runs a query against this machine.
 	/// </summary>
-	public class ManagementObjectSearcher
+	public class ManagementObjectSearcher : IDisposable
 	{
 		private static readonly Regex Wql = new Regex(
 			@"\bfrom\s+(\w+)(?:\s+where\s+(\w+)\s*=\s*""((?:[^""\\]|\\.)*)"")?",
@@ -78,6 +78,11 @@ namespace System.Management
 			string value = Regex.Replace(match.Groups[3].Value, @"\\(.)", "$1");
 			return new ManagementObjectCollection(match.Groups[1].Value, property, value);
 		}
+
+		/// <summary>Holds nothing to release</summary>
+		public void Dispose()
+		{
+		}
 	}
 
 	/// <summary>
@@ -103,7 +108,7 @@ namespace System.Management
 	/// <summary>
 	/// The rows a query or a class gives.
 	/// </summary>
-	public class ManagementObjectCollection : IEnumerable
+	public class ManagementObjectCollection : IEnumerable, IDisposable
 	{
 		private List<ManagementObject> rows = new List<ManagementObject>();
 
@@ -124,6 +129,11 @@ namespace System.Management
 		public IEnumerator GetEnumerator()
 		{
 			return rows.GetEnumerator();
+		}
+
+		/// <summary>Holds nothing to release: the rows are read at once</summary>
+		public void Dispose()
+		{
 		}
 
 		/// <summary>

@@ -121,6 +121,12 @@ namespace Telrevex.Tests
 				Assert.Equal(is64 ? @"HKEY_LOCAL_MACHINE\SOFTWARE\Sample" : @"HKEY_LOCAL_MACHINE\SOFTWARE\Wow6432Node\Sample",
 					((_RegistryKeyElement)rules[1]).Key[0]);
 			}
+
+			PackageProcessor noVendor = Load(Descriptor("drv01.xml", "0230", "", Rules));
+			PackageElement package = noVendor.Package;
+			package.Vendor = null;
+			noVendor.Package = package;
+			Assert.Null(SaveAndLoadBack(noVendor, "0230").Vendor);
 		}
 
 		[Fact]
@@ -169,6 +175,33 @@ namespace Telrevex.Tests
 
 			File.Delete(Path.Combine(folder, "readme.txt"));
 			Assert.False(Load(descriptor).HasRequireFiles);
+			Assert.False(new PackageProcessor().HasRequireFiles);
+		}
+
+		[Fact]
+		public void ElementsCompareListsInAnyOrderLanguagesAlwaysAndDriverDatesOnlyWhenSet()
+		{
+			PackageProcessor processor = Load(Descriptor("drv01.xml", "0230", "", Rules));
+			PackageElement package = processor.Package;
+			PackageElement copy = processor.Package;
+			Array.Reverse(copy.Title.Descs);
+			Assert.Equal(package.Title, copy.Title);
+
+			copy.PublishingInfo.OSLangs = new Language[] {Language.EN, Language.DE};
+			Assert.NotEqual(package.PublishingInfo, copy.PublishingInfo);
+			copy.PublishingInfo.OSLangs = null;
+			Assert.NotEqual(package.PublishingInfo, copy.PublishingInfo);
+
+			_DriverElement driver = new _DriverElement();
+			driver.File = "audio.sys";
+			driver.Version = "5.1";
+			_DriverElement later = new _DriverElement();
+			later.File = "audio.sys";
+			later.Version = "5.1";
+			later.Date = driver.Date.AddDays(1);
+			Assert.Equal(driver, later);
+			driver.HasDate = later.HasDate = true;
+			Assert.NotEqual(driver, later);
 		}
 
 		[Fact]

@@ -104,28 +104,58 @@ namespace Telrevex.Tests
 			using(LocalServer server = new LocalServer(string.Format(Envelope,
 				"<r><return><resultCode>12</resultCode><resultDescription>Bad query</resultDescription></return></r>")))
 				Assert.Equal(12, Assert.Throws<ReturnCodeException>(() => RunQuest(server.Url, "2373A1U")).Code);
+
+			using(LocalServer server = new LocalServer(string.Format(Envelope, string.Format(Fault, "InternalError", ""))))
+				Assert.Throws<UnknownException>(() => RunQuest(server.Url, "2373A1U"));
+		}
+
+		private IFileDownloader Downloader(string url, string localPath, params string[] certificates)
+		{
+			IFileDownloader downloader = FactoryFileDownloader.GetInstance(new ConnectionSettingsBean());
+			downloader.Logger = new NullLogger();
+			downloader.AddHeader("X-Client", "backend-tests");
+			downloader.Certificates = certificates;
+			FileToDownloadBean file = new FileToDownloadBean();
+			file.ServerPath = url;
+			file.LocalPath = localPath;
+			downloader.fileToDownloadBean = file;
+			return downloader;
 		}
 
 		[Fact]
 		public void DownloadWritesTheFileAndGivesItsHeadersAndSize()
 		{
 			string content = "installer bytes";
+			string localPath = Path.Combine(folder, "files", "setup.exe");
 			using(LocalServer server = new LocalServer(content, "X-Sample", "yes"))
 			{
-				IFileDownloader downloader = FactoryFileDownloader.GetInstance(new ConnectionSettingsBean());
-				downloader.Logger = new NullLogger();
-				downloader.AddHeader("X-Client", "backend-tests");
-				FileToDownloadBean file = new FileToDownloadBean();
-				file.ServerPath = server.Url + "files/setup.exe";
-				file.LocalPath = Path.Combine(folder, "files", "setup.exe");
-				downloader.fileToDownloadBean = file;
+				IFileDownloader downloader = Downloader(server.Url + "files/setup.exe", localPath);
 				downloader.StartDownload();
 
-				Assert.Equal(content, File.ReadAllText(file.LocalPath));
+				Assert.Equal(content, File.ReadAllText(localPath));
 				Assert.Equal("yes", downloader.GetHeader("X-Sample"));
 				Assert.Equal(content.Length, downloader.DownloadedBytes);
 				Assert.Equal("backend-tests", server.RequestHeaders["X-Client"]);
+
+				Assert.Throws<UnauthorizedAccessException>(() => Downloader(server.Url + "files/setup.exe", folder).StartDownload());
 			}
+		}
+
+		[Fact]
+		public void AnHttpsDownloadNeedsTheServerNamedInTheAcceptedCertificates()
+		{
+			string localPath = Path.Combine(folder, "setup.exe");
+			using(TlsServer server = new TlsServer("installer bytes"))
+			{
+				Downloader(server.Url + "setup.exe", localPath, "othervendor.example").StartDownload();
+				Assert.Equal("installer bytes", File.ReadAllText(localPath));
+				Assert.Contains("\r\nX-Client: backend-tests\r\n", server.RequestHead);
+			}
+
+			using(TlsServer server = new TlsServer("installer bytes"))
+				Assert.Throws<CertificateValidationException>(() =>
+					Downloader(server.Url + "other.exe", Path.Combine(folder, "other.exe"), "vendor.example").StartDownload());
+			Assert.False(File.Exists(Path.Combine(folder, "other.exe")));
 		}
 	}
 }

@@ -97,15 +97,22 @@ namespace Telrevex.Tests
 		}
 
 		[Fact]
-		public void CertificateValidatorPassesOnlyACommonNameEndingWithAListedName()
+		public void CertificateValidatorPassesOnlyATrustedCertificateNamedForAListedServer()
 		{
 			string[] before = CertificateValidator.certificates;
 			CertificateValidator.certificates = new string[] {"vendor.example"};
 			try
 			{
 				CertificateValidator validator = new CertificateValidator();
-				Assert.True(validator.CheckValidationResult(null, new X509Certificate(Convert.FromBase64String(VendorCertificate)), null, 0));
+				X509Certificate vendor = new X509Certificate(Convert.FromBase64String(VendorCertificate));
+				Assert.True(validator.CheckValidationResult(null, vendor, null, 0));
+				Assert.False(validator.CheckValidationResult(null, vendor, null, -2146762487));
 				Assert.False(validator.CheckValidationResult(null, new X509Certificate(Convert.FromBase64String(OtherCertificate)), null, 0));
+
+				CertificateValidator.certificates = new string[] {"her.example"};
+				Assert.False(validator.CheckValidationResult(null, new X509Certificate(Convert.FromBase64String(OtherCertificate)), null, 0));
+				CertificateValidator.certificates = new string[] {"othervendor.example"};
+				Assert.True(validator.CheckValidationResult(null, new X509Certificate(Convert.FromBase64String(TlsServer.Certificate), ""), null, 0));
 			}
 			finally
 			{

@@ -81,7 +81,7 @@ namespace Telrevex.Helpcenter.LocalRepository
 			ArrayList files = new ArrayList(packageDir.GetFiles());
 			foreach(FileInfo file in files) 
 			{
-				if(file.Extension.Equals(XML_EXTENSION))
+				if(file.Extension.ToLower(CultureInfo.InvariantCulture).Equals(XML_EXTENSION))
 				{
 					descriptor= new Descriptor();
 					descriptor.Url=file.FullName;

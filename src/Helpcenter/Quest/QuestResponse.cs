@@ -73,6 +73,7 @@ namespace Telrevex.Helpcenter.Quest
             certificates = Certificates;
 			connection=connbean;
             questXmlReturnPath = xmlpath;
+            FlagMTM = false;
 
             FileInfo f = new FileInfo(questXmlReturnPath);
             if (f.Exists)
@@ -99,7 +100,7 @@ namespace Telrevex.Helpcenter.Quest
             if (progress<=95)
                 progress++;
             else
-                aTimer.Close();
+                ((System.Timers.Timer)source).Close();
         }
 
 		public void ConnectToQuest()
@@ -284,6 +285,8 @@ namespace Telrevex.Helpcenter.Quest
 						ServiceUnavailableException se = new ServiceUnavailableException("SOAP-ServiceUnavailableException: " + exceptionMsg);
 						se.Time = Convert.ToInt32(time);
 						throw se;
+					default:
+						throw new UnknownException("SOAP-" + exceptionName + ": " + exceptionMsg);
 				}
 			}
 		}

@@ -143,9 +143,7 @@ namespace Telrevex.Util.Log
 		{
 			DateTime now= DateTime.Now;
 			date = now.ToString("yyyy-MM-dd");
-			// "hh" is a 12-hour clock with no AM/PM mark, so morning and evening times look the
-			// same.
-			time = now.ToString("hh:mm:ss");
+			time = now.ToString("HH:mm:ss");
 		}
 		#endregion
 	}

@@ -190,9 +190,8 @@ namespace Telrevex.Util.Log
 				sb.Append("\t\tMessage: " + record.RecordException.Message
 					+ "\r\n");
 				sb.Append("\t\tType: " + record.RecordException.GetType().ToString() + "\r\n");
-				// Only a thrown exception has a StackTrace; a constructed but unthrown one has
-				// null here and this line throws.
-				sb.Append("\t\t" + record.RecordException.StackTrace.ToString() + "\r\n");
+				// Only a thrown exception has a StackTrace; an unthrown one gives an empty line.
+				sb.Append("\t\t" + record.RecordException.StackTrace + "\r\n");
 			}
 			return sb.ToString();
 		}

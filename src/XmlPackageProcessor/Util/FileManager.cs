@@ -44,13 +44,14 @@ namespace Telrevex.XmlPackageProcessor.Util
 			string sha1 = null;
 			try
 			{
-				FileStream fs = new FileStream(filePath, 
-					FileMode.Open, FileAccess.Read, FileShare.Read);
-		            
-				SHA1CryptoServiceProvider crypt = new SHA1CryptoServiceProvider();
+				byte[] hash;
+				using (FileStream fs = new FileStream(filePath, 
+					FileMode.Open, FileAccess.Read, FileShare.Read))
+				{
+					SHA1CryptoServiceProvider crypt = new SHA1CryptoServiceProvider();
 
-				byte[] hash = crypt.ComputeHash(fs);
-				fs.Close();
+					hash = crypt.ComputeHash(fs);
+				}
 				      
 				sha1 = BitConverter.ToString(hash);
 				// Uppercase hex with the dashes removed: 40 characters for the 20-byte SHA-1.

@@ -26,7 +26,7 @@ namespace Telrevex.XmlPackageProcessor.Util
 			// Arrays of different lengths are never equal. Two null arrays are equal; null against
 			// non-null is not.
 			if (a1 != null && a2 != null && a1.Length == a2.Length)
-				result = (inOrder) ? compareArraysWithoutOrder(a1, a2) : compareArrays(a1, a2);			
+				result = (inOrder) ? compareArrays(a1, a2) : compareArraysWithoutOrder(a1, a2);			
 			else if (a1 == null && a2 == null)
 				result = true;
 			
@@ -43,13 +43,11 @@ namespace Telrevex.XmlPackageProcessor.Util
 
 		private static bool compareArraysWithoutOrder(object[] a1, object[] a2)
 		{
-			Hashtable ht = new Hashtable();
-			// Hashtable.Add throws on a duplicate or null element in a1.
-			foreach (object o in a1)
-				ht.Add(o, o);
+			// Looked up by Equals, as not every element's hash code follows its Equals.
+			ArrayList list = new ArrayList(a1);
 			
 			foreach (object o in a2)
-				if (!ht.ContainsKey(o))
+				if (!list.Contains(o))
 					return false;
 
 			return true;
