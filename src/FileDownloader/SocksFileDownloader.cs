@@ -349,7 +349,7 @@ namespace Telrevex.FileDownloader
 			{
 				foreach(string cert in certificates)
 					foreach(string part in certificate.Split(','))
-						if(part.Trim() == "CN=" + cert || (part.Trim().StartsWith("CN=") && part.Trim().EndsWith("." + cert)))
+						if(CertificateValidator.IsNamed(part, cert))
 							return true;
 			}
 			catch

@@ -42,10 +42,7 @@ namespace Telrevex.Util
 					{
 						for (int j=0; j<certificates.Length;j++)
 						{
-							// "www.vendor.example" and "vendor.example" match "vendor.example";
-							// "evil-vendor.example" does not.
-							if (certificateProblem == 0 && (namesProps[i].Trim() == "CN=" + certificates[j] ||
-								namesProps[i].EndsWith("." + certificates[j])))
+							if (certificateProblem == 0 && IsNamed(namesProps[i], certificates[j]))
 								result=true;
 							Console.WriteLine("\nValidation of {0} with {1} Result: {2}", namesProps[i], certificates[j], result);
 						}
@@ -87,6 +84,17 @@ namespace Telrevex.Util
 			return true;
 			
 		}
+		/// <summary>
+		/// Whether a part of a certificate subject, such as " CN=www.vendor.example", is the CN of
+		/// the name or of a host under it: "www.vendor.example" and "vendor.example" match
+		/// "vendor.example"; "evil-vendor.example" does not.
+		/// </summary>
+		internal static bool IsNamed(string subjectPart, string name)
+		{
+			string part = subjectPart.Trim();
+			return part == "CN=" + name || (part.StartsWith("CN=") && part.EndsWith("." + name));
+		}
+
 		public static void Main()
 		{
 			String[] testCerts= {"ibm.com", "evritra.com"};
