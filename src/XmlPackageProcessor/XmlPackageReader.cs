@@ -1123,88 +1123,55 @@ namespace Telrevex.XmlPackageProcessor
 			}
 		}
 
-		private static Hashtable _methodNames;
 		/// <summary>
-		/// Maps a method element name to its loader. A name that is not in the table yields null,
-		/// which the caller passes on as a null rule.
+		/// Maps a method element name to its loader. A name with no loader yields null, which the
+		/// caller passes on as a null rule.
 		/// </summary>
 		private static IRule loadMethod(XmlNode node)
 		{
-			// The table is built lazily on first use, and shared only once it is full. Its keys
-			// must match the methodsNames array, because isRuleName filters on that array first.
-			if (_methodNames == null)
+			// The cases must match the methodsNames array, because isRuleName filters on that array
+			// first. The match is case-sensitive, so "_os" gets no loader.
+			switch (node.Name)
 			{
-				// 19 entries with a load factor of 0.5 fit within the initial capacity of 38.
-				Hashtable methodNames = new Hashtable(38, 0.5F);
-				methodNames.Add("_AddRemovePrograms", 0);
-				methodNames.Add("_Bios", 1);
-				methodNames.Add("_BiosDate", 2);
-				methodNames.Add("_Coreq", 3);
-				methodNames.Add("_Driver", 4);
-				methodNames.Add("_EmbeddedControllerVersion", 5);
-				methodNames.Add("_ExternalDetection", 6);
-				methodNames.Add("_FileDate", 7);
-				methodNames.Add("_FileVersion", 8);
-				methodNames.Add("_FileExists", 9);
-				methodNames.Add("_HDD", 10);
-				methodNames.Add("_OS", 11);
-				methodNames.Add("_OSLang", 12);
-				methodNames.Add("_PnPID", 13);
-				methodNames.Add("_RegistryKey", 14);
-				methodNames.Add("_RegistryKeyValue", 15);
-				methodNames.Add("_SupportedSystems", 16);
-                methodNames.Add("_CPUAddressWidth", 17);
-                methodNames.Add("_SystemVendor", 18);
-				_methodNames = methodNames;
+				case "_AddRemovePrograms":
+					return loadAddRemovePrograms(node);
+				case "_Bios":
+					return loadBios(node);
+				case "_BiosDate":
+					return loadBiosDate(node);
+				case "_Coreq":
+					return loadCoreq(node);
+				case "_Driver":
+					return loadDriver(node);
+				case "_EmbeddedControllerVersion":
+					return loadEmbeddedControllerVersion(node);
+				case "_ExternalDetection":
+					return loadExternalDetection(node);
+				case "_FileDate":
+					return loadFileDate(node);
+				case "_FileVersion":
+					return loadFileVersion(node);
+				case "_FileExists":
+					return loadFileExists(node);
+				case "_HDD":
+					return loadHDD(node);
+				case "_OS":
+					return loadOS(node);
+				case "_OSLang":
+					return loadOSLang(node);
+				case "_PnPID":
+					return loadPnPID(node);
+				case "_RegistryKey":
+					return loadRegistryKey(node);
+				case "_RegistryKeyValue":
+					return loadRegistryKeyValue(node);
+				case "_SupportedSystems":
+					return loadSupportedSystems(node);
+				case "_CPUAddressWidth":
+					return loadCPUAddressWidth(node);
+				case "_SystemVendor":
+					return loadSystemVendor(node);
 			}
-			//methods
-			String name = node.Name;
-			Object key = name;
-			// The lookup is case-sensitive, so "_os" gets no loader.
-			key = _methodNames[key];
-			if (key!=null)
-				switch ((Int32)key)
-				{
-					case 0:
-						return loadAddRemovePrograms(node);
-					case 1:
-						return loadBios(node);
-					case 2:
-						return loadBiosDate(node);
-					case 3:
-						return loadCoreq(node);
-					case 4:
-						return loadDriver(node);
-					case 5:
-						return loadEmbeddedControllerVersion(node);
-					case 6:
-						return loadExternalDetection(node);
-					case 7:
-						return loadFileDate(node);
-					case 8:
-						return loadFileVersion(node);
-					case 9:
-						return loadFileExists(node);
-					case 10:
-						return loadHDD(node);
-					case 11:
-						return loadOS(node);
-					case 12:
-						return loadOSLang(node);
-					case 13:
-						return loadPnPID(node);
-					case 14:
-						return loadRegistryKey(node);
-					case 15:
-						// Returns the rule for a known name, or null otherwise.
-						return loadRegistryKeyValue(node);
-					case 16:
-						return loadSupportedSystems(node);
-                    case 17:
-				        return loadCPUAddressWidth(node);
-                    case 18:
-						return loadSystemVendor(node);
-				}
 			return null;
 		}
 		#endregion
