@@ -94,7 +94,7 @@ namespace Telrevex.Util
 			}
 			catch (Exception)
 			{
-				return -2147483648;
+				return int.MinValue;
 			}
 		}
 
