@@ -435,42 +435,42 @@ namespace Telrevex.XmlPackageProcessor
 
         private static UrlTextElement[] loadURLList(XmlNodeList childs)
         {
-            UrlTextElement[] cmdlines = null;
+            UrlTextElement[] urlTexts = null;
             if (null != childs)
             {
                 UrlTextElement[] aux = new UrlTextElement[childs.Count];
                 int i = 0;
                 foreach (XmlNode child in childs)
                     if (child.Name.Equals("Desc"))
-                        aux[i++] = loadURLs(child);
+                        aux[i++] = loadURLText(child);
                 if (i == childs.Count)
-                    cmdlines = aux;
+                    urlTexts = aux;
                 else
                 {
-                    cmdlines = new UrlTextElement[i];
-                    Misc.CopyArray(aux, cmdlines);
+                    urlTexts = new UrlTextElement[i];
+                    Misc.CopyArray(aux, urlTexts);
                 }
             }
-            return cmdlines;
+            return urlTexts;
         }
 
-        private static UrlTextElement loadURLs(XmlNode node)
+        private static UrlTextElement loadURLText(XmlNode node)
         {
-            UrlTextElement cmdline = null;
+            UrlTextElement urlText = null;
             if (null != node)
             {
-                cmdline = new UrlTextElement();
+                urlText = new UrlTextElement();
                 try
                 {
-                    cmdline.Id = (Language)Enum.Parse(Language.EN.GetType(), getAttribute(node, "id"), true);
+                    urlText.Id = (Language)Enum.Parse(Language.EN.GetType(), getAttribute(node, "id"), true);
                 }
                 catch (ArgumentException)
                 {
-                    cmdline.Id = Language.EN;
+                    urlText.Id = Language.EN;
                 }
-                cmdline.Desc = node.InnerText;
+                urlText.Desc = node.InnerText;
             }
-            return cmdline;
+            return urlText;
         }
 
 		protected static InstallElement loadInstall(XmlNode node)
@@ -932,7 +932,7 @@ namespace Telrevex.XmlPackageProcessor
 
         protected static _CPUElement loadCPUAddressWidth(XmlNode node)
         {
-            ArrayList osList = new ArrayList();
+            ArrayList cpuTypeList = new ArrayList();
             _CPUElement cpu = null;
             if (node != null)
             {
@@ -947,15 +947,15 @@ namespace Telrevex.XmlPackageProcessor
                         {
                             continue;
                         }
-                        osList.Add(cpu.CPUTypes[i]);
+                        cpuTypeList.Add(cpu.CPUTypes[i]);
                     }
 
                     cpu.CPUTypes = null;
-                    cpu.CPUTypes = new string[osList.Count];
+                    cpu.CPUTypes = new string[cpuTypeList.Count];
 
-                    for (int i = 0; i < osList.Count; i++)
+                    for (int i = 0; i < cpuTypeList.Count; i++)
                     {
-                        cpu.CPUTypes[i] = osList[i].ToString();
+                        cpu.CPUTypes[i] = cpuTypeList[i].ToString();
                     }
                 }
             }
@@ -1559,13 +1559,13 @@ namespace Telrevex.XmlPackageProcessor
 		private static Language[] getOsLanguages(XmlNodeList nodeList)
 		{
 			// Only direct children named exactly "Lang" are read.
-			String osName = "Lang";
+			String elementName = "Lang";
 			Language[] langs = null;
 			if(nodeList != null)
 			{
 				ArrayList aux = new ArrayList();
 				foreach (XmlNode node in nodeList)
-					if(String.Compare(node.Name, osName)==0)
+					if(String.Compare(node.Name, elementName)==0)
 				{
 					//if one of the languages is '*' then all languages are possible.
 					if (String.Compare(node.InnerText, "*")==0)
