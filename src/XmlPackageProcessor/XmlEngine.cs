@@ -116,10 +116,8 @@ namespace Telrevex.XmlPackageProcessor
             doc.Save(file);
 
         }
-        private static void getVersion(string path)
+        private static void getVersion(string fileName)
         {
-            String fileName = path;
-            String vesionName = null;
             String version = null;
             // This counts the pcdDescriptor processing instructions; other instructions, such as
             // a stylesheet link, are not version stamps.
@@ -139,7 +137,6 @@ namespace Telrevex.XmlPackageProcessor
                     {
                         if (reader.NodeType == XmlNodeType.ProcessingInstruction && reader.Name == "pcdDescriptor")
                         {
-                            vesionName = reader.Name;
                             version = reader.Value;
                             version = rearrangeVersion(version);
                             // The check is case-insensitive, which lets "0230x" through. The value is
@@ -188,10 +185,9 @@ namespace Telrevex.XmlPackageProcessor
         }
         private static String rearrangeVersion(String version)
         {
-            String tmp = version;
             // Spaces and tabs are removed so that forms like `version = "0230"` reduce to the
             // exact strings isValidVersion compares against.
-            String[] atmp=tmp.Split(new char[2]{' ','\t'});
+            String[] atmp=version.Split(new char[2]{' ','\t'});
             int i;
             version = null;
             for (i = 0; i < atmp.Length; i++)
