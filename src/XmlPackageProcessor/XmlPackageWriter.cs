@@ -169,7 +169,7 @@ namespace Telrevex.XmlPackageProcessor
 				// same package twice on a 64-bit system redirects its paths again.
 				if(Wow6432.detect3264() == "64")
 				{
-					setValue();
+					resetScanFlags();
 					scanWow64(so.Rule);
 				}
 				writer.WriteStartElement(so.ElementName);
@@ -423,7 +423,7 @@ namespace Telrevex.XmlPackageProcessor
 				logger.Log(Telrevex.Util.Log.Level.Finer, "Writing DetectInstall element");
 				if(Wow6432.detect3264() == "64")
 				{
-					setValue();
+					resetScanFlags();
 					scanWow64(di.Rule);
 				}
 				writer.WriteStartElement(di.ElementName);
@@ -439,7 +439,7 @@ namespace Telrevex.XmlPackageProcessor
 				logger.Log(Telrevex.Util.Log.Level.Finer, "Writing Dependencies element");
 				if(Wow6432.detect3264() == "64")
 				{
-					setValue();
+					resetScanFlags();
 					scanWow64(dependencies.Rule);
 				}
 				writer.WriteStartElement(dependencies.ElementName);
@@ -931,7 +931,7 @@ namespace Telrevex.XmlPackageProcessor
 		/// Reset before each top-level scan; canChange starts true so leaves outside any matching
 		/// And are redirected.
 		/// </summary>
-		private static void setValue()
+		private static void resetScanFlags()
                 {
                     canChange = true;
                     hasOr = false;
@@ -966,13 +966,13 @@ namespace Telrevex.XmlPackageProcessor
                                 else canChange = true;
                             }
 
-                            // Each And resets all flags through setValue before scanning its
+                            // Each And resets all flags through resetScanFlags before scanning its
                             // direct children, so flags from a previous And never leak into this
                             // one; children are then scanned recursively with the flags this And
                             // produced.
                             if(rule is AndElement)
                             {
-                                setValue();
+                                resetScanFlags();
                                 for (int i = 0; i < ((ILogicalEnclosure)rule).Rules.Count; i++)
                                 {
                                     IRule r = ((ILogicalEnclosure)rule).Rules[i];
