@@ -187,14 +187,14 @@ namespace Telrevex.UNC_Authenticator
 			subKeyList.AddRange(SubKey.GetSubKeyNames());
 			
 			for(int i=0; i<subKeyList.Count; i++)
-				DisplaySubKey ((string )subKeyList[i], shareName);
+				AddMatchingSubKey ((string )subKeyList[i], shareName);
 			
 		}
 		/// <summary>
 		/// Adds subKey to possibleList when any string value equals compare ignoring case;
 		/// non-string values are skipped, and at most one add per subkey.
 		/// </summary>
-		private void DisplaySubKey (string subKey, string compare)
+		private void AddMatchingSubKey (string subKey, string compare)
 		{	
 			RegistryKey rk = Registry.LocalMachine;
 			
@@ -488,8 +488,7 @@ namespace Telrevex.UNC_Authenticator
 			if(shareName.EndsWith(@"\"))
 			{
 				lastIndex=shareName.Length;
-				string tempStr =shareName.Substring(0,lastIndex-1);
-				str =tempStr;
+				str =shareName.Substring(0,lastIndex-1);
 			}
 			else
 				str=shareName; 
